@@ -34,6 +34,7 @@ namespace ClearCache_SP2013
             Runspace runspace = RunspaceFactory.CreateRunspace();
             runspace.Open();
             PowerShell powerShell = PowerShell.Create();
+            powerShell.Runspace = runspace;
             powerShell.AddScript("Add-PsSnapin Microsoft.SharePoint.PowerShell");
             powerShell.AddScript(sb.ToString());
             // Out-String ends the pipeline, so each output entry reaches the log as formatted
