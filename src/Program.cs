@@ -21,6 +21,7 @@ namespace ClearCache_SP2013
             {
                 sb.AppendLine(readLinerText);
             }
+            sr.Close();
             // This relative path resolves against the current working directory, so the log may
             // land away from the script.
             StreamWriter sw = new StreamWriter("ResultInfo.txt");
@@ -29,7 +30,7 @@ namespace ClearCache_SP2013
             {
                 // The execution policy is changed before the script runs so that policy does not
                 // block it.
-                invoker.Invoke("Set-ExecutionPolicy Unrestricted");
+                invoker.Invoke("Set-ExecutionPolicy Unrestricted -Scope Process");
             }
             Runspace runspace = RunspaceFactory.CreateRunspace();
             runspace.Open();
