@@ -12,14 +12,14 @@ namespace ClearCache_SP2013
     {
         static void Main(string[] args)
         {
-            string readLinerText;
+            string line;
             StringBuilder sb = new StringBuilder();
             // The script is looked up beside the executable, not in the working directory, so the
             // tool can be started from any folder.
             StreamReader sr = new StreamReader(Path.GetDirectoryName(Application.ExecutablePath).ToString() + @"\clearcache.ps1");
-            while((readLinerText=sr.ReadLine()) != null)
+            while((line=sr.ReadLine()) != null)
             {
-                sb.AppendLine(readLinerText);
+                sb.AppendLine(line);
             }
             sr.Close();
             // This relative path resolves against the current working directory, so the log may
