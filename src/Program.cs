@@ -16,7 +16,7 @@ namespace ClearCache_SP2013
             StringBuilder sb = new StringBuilder();
             // The script is looked up beside the executable, not in the working directory, so the
             // tool can be started from any folder.
-            StreamReader sr = new StreamReader(Path.GetDirectoryName(Application.ExecutablePath).ToString() + @"\clearcache.ps1");
+            StreamReader sr = new StreamReader(Path.GetDirectoryName(Application.ExecutablePath) + @"\clearcache.ps1");
             while((line=sr.ReadLine()) != null)
             {
                 sb.AppendLine(line);
